@@ -1,0 +1,6 @@
+public interface IResourceUnit 
+{
+
+    void ReduceAmount(int n);
+    bool SeenStatus();
+}
