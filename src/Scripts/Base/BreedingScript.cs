@@ -21,8 +21,7 @@ public class BreedingScript : MonoBehaviour
         {
             parentB = parent;
             Vector3 locationToSpawn = getLocation(parentA.transform.position, parentB.transform.position);
-            Instantiate(child, locationToSpawn , Quaternion.identity);
-            childUnit = child.GetComponent<IUnit>();
+            childUnit = Instantiate(child, locationToSpawn , Quaternion.identity).GetComponent<IUnit>();
             aSlime = parentA.GetComponent<SlimeUnit>();
             bSlime = parentB.GetComponent<SlimeUnit>();
             childUnit.SetBreedTraits(MenuScrpit.difficulty, aSlime, bSlime);

@@ -609,7 +609,7 @@ public class SlimeUnit : MonoBehaviour, IUnit {
                 tempLikes[i] = tempLikes[i] + (tempLikes[i]*0.1f);
             }
         }
-        float tempPoint =  1/iportal.GetSlimeCount();
+        float tempPoint =  1f/iportal.GetSlimeCount();
         tempLikes[3] = tempLikes[3] * tempPoint;
         if(tempLikes[3] <= 0.01f){tempLikes[3] = 0.01f;}
         if(iportal.GetSlimeCount() >= 25){tempLikes[3] = 0f;}

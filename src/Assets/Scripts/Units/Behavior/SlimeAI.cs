@@ -256,6 +256,7 @@ public class SlimeAI : MonoBehaviour
             {
                 waitCounter = 0;
                 goObjective.GetComponent<IUnit>().Impeded(false);
+                unit.SetImpedeTarget(null);
                 state = State.Idle;
                 break;
             }
@@ -416,7 +417,7 @@ public class SlimeAI : MonoBehaviour
     		break;
 
     		case State.MovingToBase:
-    		if(goObjective == null)
+    		if(goObjective == null && unit.GetInvAmount() == 0)
     		{
     			state = State.Idle;
                 unit.InterruptMovement();
