@@ -34,7 +34,7 @@ namespace UnityEngine
         }
     }
 
-    public class Animator : Behaviour
+    public class Animator : Component
     {
         private readonly Dictionary<string, int> integers = new Dictionary<string, int>();
 
@@ -59,7 +59,7 @@ namespace UnityEngine
     }
 
     /// <summary>A box for the 2D physics step</summary>
-    public class BoxCollider2D : Behaviour
+    public class BoxCollider2D : Component
     {
         public Vector2 size = new Vector2(1, 1);
     }

@@ -69,7 +69,7 @@ namespace UnityEngine
         /// <summary>Runs frames for that much game time, or until the program quits</summary>
         public static void Run(float seconds)
         {
-            int frames = Mathf.RoundToInt(seconds / Time.deltaTime);
+            int frames = (int)Math.Round(seconds / Time.deltaTime);
             for (int i = 0; i < frames && !quit; i++)
             {
                 Step();

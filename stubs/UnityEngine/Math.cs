@@ -28,16 +28,11 @@ namespace UnityEngine
             this.z = z;
         }
 
-        public float magnitude
-        {
-            get { return (float)Math.Sqrt(x * x + y * y + z * z); }
-        }
-
         public Vector3 normalized
         {
             get
             {
-                float m = magnitude;
+                float m = Distance(this, new Vector3(0, 0, 0));
                 return m > 1e-5f ? this * (1 / m) : new Vector3(0, 0, 0);
             }
         }
@@ -59,7 +54,7 @@ namespace UnityEngine
 
         public static bool operator ==(Vector3 a, Vector3 b)
         {
-            return (a - b).magnitude < 1e-5f;
+            return Distance(a, b) < 1e-5f;
         }
 
         public static bool operator !=(Vector3 a, Vector3 b)
@@ -79,12 +74,14 @@ namespace UnityEngine
 
         public static float Distance(Vector3 a, Vector3 b)
         {
-            return (a - b).magnitude;
+            Vector3 d = a - b;
+            return (float)Math.Sqrt(d.x * d.x + d.y * d.y + d.z * d.z);
         }
 
+        /// <summary>From a to b by t, held between 0 and 1</summary>
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
         {
-            t = Mathf.Clamp01(t);
+            t = Math.Clamp(t, 0, 1);
             return a + (b - a) * t;
         }
 
@@ -132,19 +129,9 @@ namespace UnityEngine
             return (float)Math.Round(f, MidpointRounding.ToEven);
         }
 
-        public static int RoundToInt(float f)
-        {
-            return (int)Round(f);
-        }
-
         public static int FloorToInt(float f)
         {
             return (int)Math.Floor(f);
-        }
-
-        public static float Clamp01(float f)
-        {
-            return f < 0 ? 0 : f > 1 ? 1 : f;
         }
     }
 

@@ -10,7 +10,7 @@ namespace UnityEngine.UI
         public string text = "";
     }
 
-    public class Image : Behaviour
+    public class Image : Component
     {
         public Sprite sprite;
     }
