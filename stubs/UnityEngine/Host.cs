@@ -142,7 +142,14 @@ namespace UnityEngine
                 Button button = go.GetComponent<Button>();
                 if (go.name == objectName && button != null && Visible(button))
                 {
-                    button.onClick.Invoke();
+                    try
+                    {
+                        button.onClick.Invoke();
+                    }
+                    catch (Exception e)
+                    {
+                        Console.Error.WriteLine(e);
+                    }
                     return true;
                 }
             }
