@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine.UI;
 
@@ -44,10 +45,7 @@ namespace UnityEngine
         /// <summary>Every object of the scene goes and the registered scene is built</summary>
         public static void Load(int index)
         {
-            foreach (GameObject go in objects)
-            {
-                go.destroyed = true;
-            }
+            objects.ForEach(Gone);
             objects.Clear();
             tagged.Clear();
             behaviours.Clear();
@@ -333,13 +331,12 @@ namespace UnityEngine
             {
                 if (!contacts.Contains((a, b)))
                 {
-                    foreach (Component c in a.gameObject.components.ToArray())
+                    foreach (Component c in a.gameObject.components.Concat(b.gameObject.components).ToArray())
                     {
-                        if (c is MonoBehaviour m) Call(m, "OnCollisionEnter2D", new Collision2D());
-                    }
-                    foreach (Component c in b.gameObject.components.ToArray())
-                    {
-                        if (c is MonoBehaviour m) Call(m, "OnCollisionEnter2D", new Collision2D());
+                        if (c is MonoBehaviour m)
+                        {
+                            Call(m, "OnCollisionEnter2D", new Collision2D());
+                        }
                     }
                 }
             }
@@ -370,19 +367,18 @@ namespace UnityEngine
             }
         }
 
+        static void Gone(GameObject go)
+        {
+            go.destroyed = true;
+            go.components.ForEach(c => c.destroyed = true);
+        }
+
         /// <summary>Destroyed objects go, then a scene asked for is loaded</summary>
         static void EndOfFrame()
         {
             if (doomed.Count > 0)
             {
-                foreach (GameObject go in doomed)
-                {
-                    go.destroyed = true;
-                    foreach (Component c in go.components)
-                    {
-                        c.destroyed = true;
-                    }
-                }
+                doomed.ForEach(Gone);
                 doomed.Clear();
                 objects.RemoveAll(go => go.destroyed);
                 foreach (List<GameObject> list in tagged.Values)
