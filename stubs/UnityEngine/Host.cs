@@ -319,12 +319,9 @@ namespace UnityEngine
             }
             for (int i = 0; i < bodies.Count; i++)
             {
-                for (int j = 0; j < i; j++)
+                for (int j = 0; j < i && bodies[i].gameObject.activeInHierarchy; j++)
                 {
-                    if (bodies[i].gameObject.activeInHierarchy)
-                    {
-                        Touch(bodies[i], bodies[j], now);
-                    }
+                    Touch(bodies[i], bodies[j], now);
                 }
             }
             foreach ((BoxCollider2D a, BoxCollider2D b) in now)

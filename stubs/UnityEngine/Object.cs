@@ -60,6 +60,7 @@ namespace UnityEngine
                 Component c = (Component)Activator.CreateInstance(original.components[i].GetType(), true);
                 c.gameObject = clone;
                 clone.components.Add(c);
+                Host.Attach(c);
             }
             for (int i = 1; i < original.components.Count; i++)
             {
@@ -67,10 +68,6 @@ namespace UnityEngine
                 {
                     f.SetValue(clone.components[i], CopyValue(f.GetValue(original.components[i]), original, clone));
                 }
-            }
-            for (int i = 1; i < clone.components.Count; i++)
-            {
-                Host.Attach(clone.components[i]);
             }
             if (clone.activeInHierarchy)
             {
