@@ -53,7 +53,11 @@ public static class Program
                 {
                     Console.WriteLine(text.gameObject.name + ": " + text.text);
                 }
-                Console.WriteLine("Camera: " + GameObject.FindGameObjectWithTag("MainCamera").transform.position);
+                GameObject camera = GameObject.FindGameObjectWithTag("MainCamera");
+                if (camera != null)
+                {
+                    Console.WriteLine("Camera: " + camera.transform.position);
+                }
                 break;
             default:
                 throw new FormatException();

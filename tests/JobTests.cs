@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>One test a job of shared/DESIGN.md, played through the example's scenes</summary>
+/// <summary>One test a job of the game, played through the example's scenes</summary>
 public class JobTests
 {
     [Fact]
@@ -205,7 +205,7 @@ public class JobTests
     [Fact]
     public void KillAndMutateTheSelectedSlimeOffCooldown()
     {
-        Play.NewGame(10);
+        Play.NewGame(16);
         GameObject slime = Play.All("Slime")[0];
         Host.Press(slime);
         Host.Step();

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -92,6 +93,21 @@ public class RuleTests
         unit.Likes[1] = unit.Likes[2] = 1;
         Assert.Contains(0, Enumerable.Range(0, 50).Select(i => unit.SetTask(new bool[3])));
         Assert.All(Enumerable.Range(0, 50), i => Assert.Equal(3, unit.SetTask(new[] { true, true, true })));
+
+        // from 25 slimes on breeding weighs nothing: a slime that likes only stone, with no rock left, sleeps
+        foreach (GameObject rock in Play.All("Rock"))
+        {
+            UnityEngine.Object.Destroy(rock);
+        }
+        while (Play.All("Slime").Length < 25)
+        {
+            UnityEngine.Object.Instantiate(unit.gameObject, unit.transform.position, Quaternion.identity);
+        }
+        Host.Step();
+        unit.Likes[1] = unit.Likes[2] = 0;
+        Task<int> task = Task.Run(() => unit.SetTask(new bool[3]));
+        Assert.True(task.Wait(TimeSpan.FromSeconds(10)));
+        Assert.Equal(5, task.Result);
     }
 
     [Fact]
@@ -160,7 +176,8 @@ public class RuleTests
     [Fact]
     public void TheSpawnerKeepsThingsApartAndEnergyAwayFromThePortal()
     {
-        Play.NewGame(26);
+        // this portal lands near a corner: the box around it still has room for the slimes, first rock and tree
+        Assert.True(Task.Run(() => Play.NewGame(35)).Wait(TimeSpan.FromSeconds(30)));
         Vector3 portal = Play.All("Portal")[0].transform.position;
         Assert.InRange(portal.x, -20, 20);
         Assert.InRange(portal.y, -20, 20);

@@ -45,11 +45,11 @@ public class ResourceSpawner : MonoBehaviour
         }
 
         LogLocations(1, tinyRange, tinyRange, 0, false);
-        LogLocations(2, position[0].x + tinyRange, position[0].y + tinyRange, 1, false);
+        LogLocations(2, Mathf.Abs(position[0].x) + tinyRange, Mathf.Abs(position[0].y) + tinyRange, 1, false);
         LogLocations(3, mapSize, mapSize, 3, true);
-        LogLocations(1, position[0].x + tinyRange, position[0].y + tinyRange, 6, false);
+        LogLocations(1, Mathf.Abs(position[0].x) + tinyRange, Mathf.Abs(position[0].y) + tinyRange, 6, false);
         LogLocations(resourceN - 1, mapSize, mapSize, 7, false);
-        LogLocations(1, position[0].x + tinyRange, position[0].y + tinyRange, 16, false);
+        LogLocations(1, Mathf.Abs(position[0].x) + tinyRange, Mathf.Abs(position[0].y) + tinyRange, 16, false);
         LogLocations(resourceN - 1, mapSize, mapSize, 17, false);
 
         Instantiation(portalN, 0, myPrefabPortal);

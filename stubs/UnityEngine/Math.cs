@@ -124,6 +124,11 @@ namespace UnityEngine
     {
         public const float Infinity = float.PositiveInfinity;
 
+        public static float Abs(float f)
+        {
+            return Math.Abs(f);
+        }
+
         public static float Round(float f)
         {
             return (float)Math.Round(f, MidpointRounding.ToEven);

@@ -613,14 +613,14 @@ public class SlimeUnit : MonoBehaviour, IUnit {
         tempLikes[3] = tempLikes[3] * tempPoint;
         if(tempLikes[3] <= 0.01f){tempLikes[3] = 0.01f;}
         if(iportal.GetSlimeCount() >= 25){tempLikes[3] = 0f;}
-        float test = 0;
-        for(int i = 0; i < tempLikes.Length; i++) {
-            test = test + tempLikes[i];
-        }
-        if(test <= 0) { return 5; }
         int num = 99;
         bool found = false;
         while(!found) {
+            float test = 0;
+            for(int i = 0; i < tempLikes.Length; i++) {
+                test = test + tempLikes[i];
+            }
+            if(test < 0.01f) { return 5; }
             float tempTest = UnityEngine.Random.Range(0.01f, test);
             for(int i = 0; i < tempLikes.Length; i++) {
                 if(tempTest > tempLikes[i]) {
@@ -648,6 +648,7 @@ public class SlimeUnit : MonoBehaviour, IUnit {
                         found = true;
                     }
                 }
+                if(!found) { tempLikes[num] = 0; }
             }
             else { found = true; }
         }
