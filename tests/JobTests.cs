@@ -140,6 +140,8 @@ public class JobTests
         Assert.True(Play.RunUntil(() => Play.Portal.GetStoneAmount() + Play.Portal.GetWoodAmount() < 100, 120));
         Play.OnlyLikes(slime, 6);
         Assert.True(Play.RunUntil(() => unit.IsImpeding(), 120));
+        // the impede holds until its wait is over
+        Assert.False(Play.RunUntil(() => ai.GetWaiter() != 0.1f, 9));
         Play.OnlyLikes(slime, 8);
         int slimes = Play.All("Slime").Length;
         Assert.True(Play.RunUntil(() => Play.All("Slime").Length < slimes, 120));
@@ -194,6 +196,8 @@ public class JobTests
         Assert.Equal("Inv: 0/" + unit.Get_Inv_Size() + "  None", Play.Screen("Inv"));
         int first = Enumerable.Range(0, 26).First(i => unit.GetTrait(i));
         Assert.Equal(infoScript.allTraits[first], Play.Screen("Trait1"));
+        unit.MovementSpeed = 2;
+        Assert.True(Play.RunUntil(() => Play.Screen("Speed") == "Speed: 6", 30));
 
         Assert.True(Host.Click("Unselect"));
         Host.Step();
@@ -221,6 +225,18 @@ public class JobTests
         Assert.Null(Play.Screen("PopUpText"));
         Host.Run(10.1f);
         Assert.True(Host.Click("Mutate"));
+
+        // with mutations left one is always given; long attention lengthens the span, short attention cuts it to 1
+        SlimeUnit unit = slime.GetComponent<SlimeUnit>();
+        for (int i = 0; i < 20; i++)
+        {
+            unit.Traits = Enumerable.Repeat(true, 26).ToArray();
+            unit.Traits[0] = unit.Traits[1] = unit.Traits[21] = unit.Traits[25] = false;
+            unit.AttentionSpan = 3;
+            int mutation = unit.ForceMutate();
+            Assert.Contains(mutation, new[] { 0, 1, 25 });
+            Assert.Equal(mutation == 0 ? 6 : mutation == 1 ? 1 : 3, unit.AttentionSpan);
+        }
 
         Assert.True(Host.Click("Kill"));
         Host.Step();

@@ -520,9 +520,9 @@ public class SlimeUnit : MonoBehaviour, IUnit {
     /// used in update, calls if the slime is moving towards a target and acts accordingly
     /// </summary>
     private void HandleMovement() {
-        tempspeed = speed;
+        tempspeed = speed * MovementSpeed;
         if(IsBeingImpeded) {
-            tempspeed = speed * 0.5f;
+            tempspeed = tempspeed * 0.5f;
         }
         if (Vector3.Distance(transform.position, targetPosition) > stopDistance) {
             Vector3 moveDir = (targetPosition - transform.position).normalized;
@@ -767,7 +767,7 @@ public class SlimeUnit : MonoBehaviour, IUnit {
             if(apply[i]) { count = count + 1;}
         }
         if(count == 0) { return -1; }   
-        int pick = UnityEngine.Random.Range(0,count+1);
+        int pick = UnityEngine.Random.Range(0,count);
         for(int i = 0; i < apply.Length; i++) {
             if(apply[i]){
                 if(pick == 0) {
@@ -795,8 +795,8 @@ public class SlimeUnit : MonoBehaviour, IUnit {
         if(n == 17) { Likes[3] = 0; return;}
         if(n == 18) { Likes[8] = 0; return;}
         if(n == 19) { Likes[4] = 0; return;}
-        if(n == 0) { attentionSpan = 1; return;}
-        if(n == 1) { attentionSpan = attentionSpan * 2; return;}
+        if(n == 1) { attentionSpan = 1; return;}
+        if(n == 0) { attentionSpan = attentionSpan * 2; return;}
         if(n == 2) { speed = speed * 2; if(speed > 10) {speed = 10; return;}}
         if(n == 3) { speed = speed * 0.5f; if(speed < 0.01f) { speed = 0.01f; return;}}
         if(n == 4) { carryCapacity = carryCapacity + 12; if(carryCapacity > 30) {carryCapacity = 30; return;}}
@@ -898,17 +898,17 @@ public class SlimeUnit : MonoBehaviour, IUnit {
     /// if a slime is near another selected slime, it takes a penalty
     /// </summary>
     public void ImpedeMove() {
-        tempspeed = speed;
+        tempspeed = speed * MovementSpeed;
         if(IsBeingImpeded) {
-            tempspeed = speed * 0.5f;
+            tempspeed = tempspeed * 0.5f;
         }
         /*The slime follows close behind and at same speed*/
         if (Vector3.Distance(impedeTarget.transform.position, targetPosition) > 1) {
             targetPosition = impedeTarget.transform.position; //aim where that slime is
-            if(Vector3.Distance(transform.position, targetPosition) > stopDistance) { 
-                Vector3 moveDir = (targetPosition - transform.position).normalized;
-                transform.position = transform.position + moveDir * tempspeed * Time.deltaTime;
-            }
+        }
+        if(Vector3.Distance(transform.position, targetPosition) > stopDistance) { 
+            Vector3 moveDir = (targetPosition - transform.position).normalized;
+            transform.position = transform.position + moveDir * tempspeed * Time.deltaTime;
         }
     }
 

@@ -252,7 +252,7 @@ public class SlimeAI : MonoBehaviour
                 unit.InterruptMovement();
                 break;
             }
-            if(waitCounter == 0.1f && currentObjective == (int) ObjectType.IMPEDE)
+            if(waitCounter >= sleepTime && currentObjective == (int) ObjectType.IMPEDE)
             {
                 waitCounter = 0;
                 goObjective.GetComponent<IUnit>().Impeded(false);
