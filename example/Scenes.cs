@@ -16,7 +16,7 @@ public static class Scenes
     static void MainMenu()
     {
         Transform canvas = Make("Canvas", null).AddComponent<Canvas>().transform;
-        MenuScrpit menu = Make("Menu", null).AddComponent<MenuScrpit>();
+        MenuScript menu = Make("Menu", null).AddComponent<MenuScript>();
         Set(menu, "easy", MakeButton("Easy", canvas, menu.SetEasy));
         Set(menu, "medium", MakeButton("Medium", canvas, menu.SetMedium));
         Set(menu, "hard", MakeButton("Hard", canvas, menu.SetHard));

@@ -14,7 +14,7 @@ public class JobTests
         for (int i = 3; i >= 0; i--)
         {
             Assert.True(Host.Click(buttons[i]));
-            Assert.Equal(i, MenuScrpit.difficulty);
+            Assert.Equal(i, MenuScript.difficulty);
         }
         Host.Click("Play");
         Host.Step();

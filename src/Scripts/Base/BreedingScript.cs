@@ -24,7 +24,7 @@ public class BreedingScript : MonoBehaviour
             childUnit = Instantiate(child, locationToSpawn , Quaternion.identity).GetComponent<IUnit>();
             aSlime = parentA.GetComponent<SlimeUnit>();
             bSlime = parentB.GetComponent<SlimeUnit>();
-            childUnit.SetBreedTraits(MenuScrpit.difficulty, aSlime, bSlime);
+            childUnit.SetBreedTraits(MenuScript.difficulty, aSlime, bSlime);
             parentA = null;
             parentB = null;
             aSlime = null;

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 
-public class MenuScrpit : MonoBehaviour
+public class MenuScript : MonoBehaviour
 {
     public static int difficulty = 0;
     [SerializeField]

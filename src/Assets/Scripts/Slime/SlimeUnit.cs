@@ -848,7 +848,7 @@ public class SlimeUnit : MonoBehaviour, IUnit {
         }
         /* This needs to run BEFORE SelectorScript */
         if(iportal.GetSlimeCount() < 3) {
-            SetSpawnTraits(MenuScrpit.difficulty);
+            SetSpawnTraits(MenuScript.difficulty);
         }
     }
     IBase iportal;
