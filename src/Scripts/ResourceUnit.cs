@@ -160,14 +160,14 @@ public class ResourceUnit : MonoBehaviour, IResourceUnit
         GameObject returnObject = null;
         float minDist = Mathf.Infinity;
         Vector3 thisPos = this.transform.position;
-        GameObject[] slimeUnits = GameObject.FindGameObjectsWithTag("Mask");
+        GameObject[] masks = GameObject.FindGameObjectsWithTag("Mask");
 
-        foreach (GameObject slime in slimeUnits)
+        foreach (GameObject mask in masks)
         {
-            float currentDist = Vector3.Distance(slime.transform.position, thisPos);
+            float currentDist = Vector3.Distance(mask.transform.position, thisPos);
             if (currentDist < minDist)
             {
-                returnObject = slime;
+                returnObject = mask;
                 minDist = currentDist;
             }
         }

@@ -36,7 +36,7 @@ public class infoScript : MonoBehaviour
             task.text = "Task: " + ObjectiveToString(unitAI.GetObjective());
             mood.text = "Mood: " + MoodToString(unit.GetMood());
             speed.text = "Speed: " + Mathf.Round(unit.GetSpeed()).ToString();
-            inv.text = "Inv: " + unit.GetInvAmount().ToString() + "/" + unit.Get_Inv_Size().ToString() + " " + InvTypeTpString(unit.GetInvType());
+            inv.text = "Inv: " + unit.GetInvAmount().ToString() + "/" + unit.Get_Inv_Size().ToString() + " " + InvTypeToString(unit.GetInvType());
 
             GetTraits();
         }
@@ -114,7 +114,7 @@ public class infoScript : MonoBehaviour
         }
     }
 
-    private string InvTypeTpString(int i)
+    private string InvTypeToString(int i)
     {
         if(i==0)
         {

@@ -372,10 +372,10 @@ public class SlimeUnit : MonoBehaviour, IUnit {
             foreach (GameObject go in list)
             {
                 if(go.GetComponent<IResourceUnit>().SeenStatus()) {
-                    float visibility = Vector3.Distance(go.transform.position, position);
-                    if(visibility < distance) { 
+                    float currentDist = Vector3.Distance(go.transform.position, position);
+                    if(currentDist < distance) { 
                         target = go;
-                        distance = visibility;
+                        distance = currentDist;
                     }
                 }
             }
@@ -385,10 +385,10 @@ public class SlimeUnit : MonoBehaviour, IUnit {
             foreach (GameObject go in list)
             {
                 if(go.GetComponent<IResourceUnit>().SeenStatus()) {
-                    float visibility = Vector3.Distance(go.transform.position, position);
-                    if(visibility < distance) { 
+                    float currentDist = Vector3.Distance(go.transform.position, position);
+                    if(currentDist < distance) { 
                         target = go;
-                        distance = visibility;
+                        distance = currentDist;
                     }
                 }
             }
@@ -398,10 +398,10 @@ public class SlimeUnit : MonoBehaviour, IUnit {
             foreach (GameObject go in list)
             {
                 if(go.GetComponent<IResourceUnit>().SeenStatus()) {
-                    float visibility = Vector3.Distance(go.transform.position, position);
-                    if(visibility < distance) { 
+                    float currentDist = Vector3.Distance(go.transform.position, position);
+                    if(currentDist < distance) { 
                         target = go;
-                        distance = visibility;
+                        distance = currentDist;
                     }
                 }
             }
@@ -412,10 +412,10 @@ public class SlimeUnit : MonoBehaviour, IUnit {
             {
                 IUnit tempUnit = go.GetComponent<IUnit>();
                 if(tempUnit != null && tempUnit.WaitingToBreed()) {
-                    float visibility = Vector3.Distance(go.transform.position, position);
-                    if(visibility < distance && visibility > 0.25f) {
+                    float currentDist = Vector3.Distance(go.transform.position, position);
+                    if(currentDist < distance && currentDist > 0.25f) {
                         target = go;
-                        distance = visibility;
+                        distance = currentDist;
                     }
                 }
             }
@@ -430,10 +430,10 @@ public class SlimeUnit : MonoBehaviour, IUnit {
             list = GameObject.FindGameObjectsWithTag("Slime");
             foreach (GameObject go in list)
             {
-                float visibility = Vector3.Distance(go.transform.position, position);
-                if(visibility < distance && visibility > 0.25f) { 
+                float currentDist = Vector3.Distance(go.transform.position, position);
+                if(currentDist < distance && currentDist > 0.25f) { 
                     target = go;
-                    distance = visibility;
+                    distance = currentDist;
                 }
             }
         }
@@ -441,10 +441,10 @@ public class SlimeUnit : MonoBehaviour, IUnit {
         {
             list = GameObject.FindGameObjectsWithTag("Mask");
             foreach (GameObject go in list) {
-                float visibility = Vector3.Distance(go.transform.position, position);
-                if(visibility < distance && UnityEngine.Random.Range(0, 11) != 0) {
+                float currentDist = Vector3.Distance(go.transform.position, position);
+                if(currentDist < distance && UnityEngine.Random.Range(0, 11) != 0) {
                     target = go;
-                    distance = visibility;
+                    distance = currentDist;
                 }
             }
         }
@@ -452,10 +452,10 @@ public class SlimeUnit : MonoBehaviour, IUnit {
             list = GameObject.FindGameObjectsWithTag("Slime");
             foreach (GameObject go in list)
             {
-                float visibility = Vector3.Distance(go.transform.position, position);
-                if(visibility < distance && visibility > 0.05f) { 
+                float currentDist = Vector3.Distance(go.transform.position, position);
+                if(currentDist < distance && currentDist > 0.05f) { 
                     target = go;
-                    distance = visibility;
+                    distance = currentDist;
                 }
             }
         }
