@@ -116,75 +116,75 @@ public class SlimeUnit : MonoBehaviour, IUnit {
     /// properties are set after two slimes breed based off the parents plus small chance to mutate
     /// </summary>
     public void SetBreedTraits(int difficulty, SlimeUnit parentA, SlimeUnit parentB) {
-        int[] temp = new int[4];
-        float[] tempsp = new float[3];
-        float[] templ = new float[9];
-        float[] tempL = new float[9];
-        int temp2;
+        int[] parentPick = new int[4];
+        float[] lowerLimits = new float[3];
+        float[] lowerLikes = new float[9];
+        float[] higherLikes = new float[9];
+        int traitRoll;
 
         /* ---inherit traits between parents--- */
         for(int i = 0; i < 4; i++) {
-            temp[i] = UnityEngine.Random.Range(0,2);
+            parentPick[i] = UnityEngine.Random.Range(0,2);
         }
 
         /* ---Calculate speeds and limits--- */
-        if(parentA.MovementSpeed > parentB.MovementSpeed) {tempsp[0] = parentB.MovementSpeed;}
-        else {tempsp[0] = parentA.MovementSpeed;}
+        if(parentA.MovementSpeed > parentB.MovementSpeed) {lowerLimits[0] = parentB.MovementSpeed;}
+        else {lowerLimits[0] = parentA.MovementSpeed;}
 
-        if(parentA.ImpedeAmount > parentB.ImpedeAmount) {tempsp[1] = parentB.ImpedeAmount;}
-        else {tempsp[1] = parentA.ImpedeAmount;}
+        if(parentA.ImpedeAmount > parentB.ImpedeAmount) {lowerLimits[1] = parentB.ImpedeAmount;}
+        else {lowerLimits[1] = parentA.ImpedeAmount;}
 
-        if(parentA.MutationChance > parentB.MutationChance) {tempsp[2] = parentB.MutationChance;}
-        else {tempsp[2] = parentA.MutationChance;}
+        if(parentA.MutationChance > parentB.MutationChance) {lowerLimits[2] = parentB.MutationChance;}
+        else {lowerLimits[2] = parentA.MutationChance;}
 
         /* ---Calculate likes--- */
         for(int i = 0; i < 9; i++) {
             if(parentA.Likes[i] > parentB.Likes[i]) {
-                templ[i] = parentB.Likes[i];
-                tempL[i] = parentA.Likes[i]; 
+                lowerLikes[i] = parentB.Likes[i];
+                higherLikes[i] = parentA.Likes[i]; 
             }
             else {
-                templ[i] = parentA.Likes[i];
-                tempL[i] = parentB.Likes[i];
+                lowerLikes[i] = parentA.Likes[i];
+                higherLikes[i] = parentB.Likes[i];
             }
         }
 
         /* ---Alternate inheritance--- */
-        if(temp[0] == 0) { CarryCapacity = parentA.CarryCapacity; }
+        if(parentPick[0] == 0) { CarryCapacity = parentA.CarryCapacity; }
         else { CarryCapacity = parentB.CarryCapacity; }
-        if(temp[1] == 0) { WoodSpeed = parentA.WoodSpeed; }
+        if(parentPick[1] == 0) { WoodSpeed = parentA.WoodSpeed; }
         else { WoodSpeed = parentB.WoodSpeed; }
-        if(temp[2] == 0) { StoneSpeed = parentA.StoneSpeed; }
+        if(parentPick[2] == 0) { StoneSpeed = parentA.StoneSpeed; }
         else { StoneSpeed = parentB.StoneSpeed; }
-        if(temp[3] == 0) { AttentionSpan = parentA.AttentionSpan; }
+        if(parentPick[3] == 0) { AttentionSpan = parentA.AttentionSpan; }
         else { AttentionSpan = parentB.AttentionSpan; }
 
         /* ---Calculate speeds and limits--- */
-        MovementSpeed = UnityEngine.Random.Range(tempsp[0]*0.8f,parentA.MovementSpeed+parentB.MovementSpeed);
-        ImpedeAmount = UnityEngine.Random.Range(tempsp[1]*0.8f,parentA.ImpedeAmount+parentB.ImpedeAmount);
-        MutationChance = UnityEngine.Random.Range(tempsp[2]*0.8f,parentA.MutationChance+parentB.MutationChance);
+        MovementSpeed = UnityEngine.Random.Range(lowerLimits[0]*0.8f,parentA.MovementSpeed+parentB.MovementSpeed);
+        ImpedeAmount = UnityEngine.Random.Range(lowerLimits[1]*0.8f,parentA.ImpedeAmount+parentB.ImpedeAmount);
+        MutationChance = UnityEngine.Random.Range(lowerLimits[2]*0.8f,parentA.MutationChance+parentB.MutationChance);
         IsEnergy = false;
         IsLazy = false;
         ExtraChild = false;
 
         /* ---Calculate likes--- */
         for(int i = 0; i < 9; i++) {
-            Likes[i] = UnityEngine.Random.Range(templ[i]*0.8f,tempL[i]*1.2f);
+            Likes[i] = UnityEngine.Random.Range(lowerLikes[i]*0.8f,higherLikes[i]*1.2f);
         }
         
         /* ---Alternate inheritance--- */
         for(int i = 0; i < 26; i++) {
-            temp2 = 0;
+            traitRoll = 0;
 
             if(parentA.Traits[i]) { 
-                temp2 = temp2 + 1; 
+                traitRoll = traitRoll + 1; 
             }
             if(parentB.Traits[i]) {
-                temp2 = temp2 + 1; 
+                traitRoll = traitRoll + 1; 
             }
-            temp2 = UnityEngine.Random.Range(0,temp2*2+1);
+            traitRoll = UnityEngine.Random.Range(0,traitRoll*2+1);
             
-            if(temp2 > 0) { Traits[i] = true; }
+            if(traitRoll > 0) { Traits[i] = true; }
             else { Traits[i] = false; }
         }
         
@@ -280,7 +280,7 @@ public class SlimeUnit : MonoBehaviour, IUnit {
     public void ApplyTraits() {
 
         bool[] apply = new bool[26];
-        int temp;
+        int maskTraits;
         for(int i = 0; i < apply.Length; i++) {
             if(Traits[i]) { apply[i] = true; }
             else { apply[i] = false; }
@@ -314,16 +314,16 @@ public class SlimeUnit : MonoBehaviour, IUnit {
         if(Traits[0] && apply[0]) { AttentionSpan = 10; }
 
         /* mask check */
-        temp = 0;
+        maskTraits = 0;
         for(int i = 11; i < 20; i++) {
             if(Traits[i]) {
-                temp++;
+                maskTraits++;
             }
         }
         if(Traits[5]) {
-            temp++;
+            maskTraits++;
         }
-        if(temp >= 9) {
+        if(maskTraits >= 9) {
             Traits[21] = true;
             for(int i = 0; i < 9; i++) { Likes[i] = 0; }
             Likes[5] = 100;
@@ -736,7 +736,7 @@ public class SlimeUnit : MonoBehaviour, IUnit {
         if(traits[25] || traits[21]) { return -1; }
         bool[] apply = new bool[26];
         int count = 0;
-        int count2;
+        int dislikeCount;
         for(int i = 0; i < apply.Length; i++) {
             if(!traits[i]) { apply[i] = true; }
         }
@@ -750,13 +750,13 @@ public class SlimeUnit : MonoBehaviour, IUnit {
         if(!apply[6] || !apply[7]) { apply[6] = false; apply[7] = false; apply[21] = false; }
 
         if(traits[17]) {apply[10] = false; apply[20] = false;} //sigil and forced mutators
-        count2 = 0;
+        dislikeCount = 0;
         for(int i = 11; i < 20; i++) {
             if(traits[i]) {
-                count2++;
+                dislikeCount++;
             }
         }
-        if(count2 >= 8) {
+        if(dislikeCount >= 8) {
             for(int i = 11; i < 20; i++) {
                 apply[i] = false;
             }
