@@ -8,12 +8,12 @@ public class infoScript : MonoBehaviour
 
     public static string[] allTraits = new string[26];
 
-    public UnityEngine.UI.Text[] traitText = new UnityEngine.UI.Text[16];
+    public Text[] traitText = new Text[16];
 
-    public UnityEngine.UI.Text task;
-    public UnityEngine.UI.Text mood;
-    public UnityEngine.UI.Text speed;
-    public UnityEngine.UI.Text inv;
+    public Text task;
+    public Text mood;
+    public Text speed;
+    public Text inv;
 
     private int loggedIndex = 0;
 

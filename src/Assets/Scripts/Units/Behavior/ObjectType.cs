@@ -1,5 +1,3 @@
-/* ------ ObjectType ------ */
-
 /// <summary>
 /// The task numbers that SlimeAI, SlimeUnit and infoScript share
 /// </summary>

@@ -1,5 +1,3 @@
-/* ------ SlimeAI ------ */
-
 using System.Collections;
 using UnityEngine;
 
@@ -174,7 +172,7 @@ public class SlimeAI : MonoBehaviour
                 {   
                     if(goObjective != null)
                     {
-                        resource = goObjective.gameObject.GetComponent<IResourceUnit>();
+                        resource = goObjective.GetComponent<IResourceUnit>();
                     }
                     else{
                             taskCount = 0;
@@ -270,10 +268,6 @@ public class SlimeAI : MonoBehaviour
     					{
     						state = State.MovingToBase;
     						break;
-    					}
-    					else if(unit.GetInvAmount() > 0)
-    					{
-    						Vector3 temp = goObjective.transform.position;
     					}
     					if(unit.GetInvType() == (int) ObjectType.ENERGY && unit.GetInvAmount() >= 1)
     					{
