@@ -66,7 +66,7 @@ public class SlimeAI : MonoBehaviour
                 if(lazySleep)
                 {
                     lazyObjectiveHolder = currentObjective;
-                    currentObjective = 4;
+                    currentObjective = (int) ObjectType.DEFEND;
                     lazySleep = false;
                 }
                 else
