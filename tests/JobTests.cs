@@ -122,6 +122,10 @@ public class JobTests
         }
         Host.Step();
         Assert.Equal("Slimes: 3", Play.Screen("Slimes"));
+
+        // a lazy slime's break goes back to the task it has now, so breeding stops at 25 slimes
+        Play.NewGame(6, "Medium");
+        Assert.False(Play.RunUntil(() => Play.All("Slime").Length > 25, 450));
     }
 
     [Fact]

@@ -98,6 +98,7 @@ public class SlimeAI : MonoBehaviour
                     }
                     bool[] obj = {Iportal.enoughStone(), Iportal.enoughWood(), Iportal.hasEnergy()};
                     currentObjective = unit.SetTask(obj);
+                    lazyObjectiveHolder = currentObjective;
                     if(currentObjective == (int) ObjectType.ENERGY || currentObjective == (int) ObjectType.DESTROY)
                     {
                         taskCount = 1;
